@@ -76,9 +76,8 @@ namespace VVVV.Nodes
                 FCoordinateZ[i][0] = FFixZ[i];
             }
 
-            // Lines are counted by the X spread, but the outputs were sized to SpreadMax, so Y and
-            // Z inputs shorter than X wrap.
-            for (int j = 0; j < FFixX.SliceCount; j++)
+            // Every output line is traced; inputs shorter than SpreadMax wrap.
+            for (int j = 0; j < SpreadMax; j++)
             {
                 for (int i = 1; i < FPoints[0]; i++)
                 {
