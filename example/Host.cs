@@ -38,9 +38,10 @@ public static class Host
             var parts = pin.Split('=');
             var values = parts[1].Split(',');
             dynamic spread = Pin(node, parts[0]);
+            Type t = ((object)spread).GetType().GetGenericArguments()[0];
             spread.SliceCount = values.Length;
             for (int i = 0; i < values.Length; i++)
-                spread[i] = (dynamic)Parse(values[i], ((object)spread).GetType().GetGenericArguments()[0]);
+                spread[i] = (dynamic)Parse(values[i], t);
         }
     }
 
