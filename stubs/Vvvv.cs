@@ -42,15 +42,15 @@ namespace VVVV.PluginInterfaces.V2
         int SliceCount { get; set; }
     }
 
-    // An index wraps around the slice count; resizing keeps the slices that stay.
+    // An index wraps around the slice count (an empty spread has none); resizing keeps the slices that stay.
     public class Spread<T> : ISpread<T>
     {
         readonly List<T> FSlices = new List<T>();
 
         public T this[int index]
         {
-            get { return FSlices.Count == 0 ? default(T) : FSlices[index % FSlices.Count]; }
-            set { if (FSlices.Count > 0) FSlices[index % FSlices.Count] = value; }
+            get { return FSlices[index % FSlices.Count]; }
+            set { FSlices[index % FSlices.Count] = value; }
         }
 
         public int SliceCount

@@ -66,11 +66,12 @@ namespace VVVV.Nodes
 
             for (int i = 0; i < SpreadMax; i++)
             {
-                // Line Length defaults to 0. Writing index 0 still works because ISpread indexing
-                // wraps, and for lengths of 1 or less no steps are traced.
+                // Line Length defaults to 0: such a line stays empty, as it has no slice 0 to write,
+                // and for lengths of 1 or less no steps are traced.
                 FCoordinateX[i].SliceCount = FPoints[0];
                 FCoordinateY[i].SliceCount = FPoints[0];
                 FCoordinateZ[i].SliceCount = FPoints[0];
+                if (FPoints[0] < 1) continue;
                 FCoordinateX[i][0] = FFixX[i];
                 FCoordinateY[i][0] = FFixY[i];
                 FCoordinateZ[i][0] = FFixZ[i];
