@@ -11,7 +11,7 @@ namespace VVVV.Nodes
                 Help = "Basic template with one value in/out",
                 Tags = "")]
     #endregion PluginInfo
-    public class C1_03dVectorFieldLinesNode : IPluginEvaluate
+    public class VectorFieldLines3dNode : IPluginEvaluate
     {
         #region fields & pins
         [Input("Coordinate X", DefaultValue = 0.0)]
