@@ -48,33 +48,33 @@ namespace VVVV.Nodes
         ISpread<int> FPoints;
 
         [Output("Output X")]
-        ISpread<ISpread<double>> FCoordinateX;
+        ISpread<ISpread<double>> FOutputX;
 
         [Output("Output Y")]
-        ISpread<ISpread<double>> FCoordinateY;
+        ISpread<ISpread<double>> FOutputY;
 
         [Output("Output Z")]
-        ISpread<ISpread<double>> FCoordinateZ;
+        ISpread<ISpread<double>> FOutputZ;
         #endregion fields & pins
 
         //called when data for any output pin is requested
         public void Evaluate(int SpreadMax)
         {
-            FCoordinateX.SliceCount = SpreadMax;
-            FCoordinateY.SliceCount = SpreadMax;
-            FCoordinateZ.SliceCount = SpreadMax;
+            FOutputX.SliceCount = SpreadMax;
+            FOutputY.SliceCount = SpreadMax;
+            FOutputZ.SliceCount = SpreadMax;
 
             for (int i = 0; i < SpreadMax; i++)
             {
                 // Line Length defaults to 0: such a line stays empty, as it has no slice 0 to write,
                 // and for lengths of 1 or less no steps are traced.
-                FCoordinateX[i].SliceCount = FPoints[0];
-                FCoordinateY[i].SliceCount = FPoints[0];
-                FCoordinateZ[i].SliceCount = FPoints[0];
+                FOutputX[i].SliceCount = FPoints[0];
+                FOutputY[i].SliceCount = FPoints[0];
+                FOutputZ[i].SliceCount = FPoints[0];
                 if (FPoints[0] < 1) continue;
-                FCoordinateX[i][0] = FFixX[i];
-                FCoordinateY[i][0] = FFixY[i];
-                FCoordinateZ[i][0] = FFixZ[i];
+                FOutputX[i][0] = FFixX[i];
+                FOutputY[i][0] = FFixY[i];
+                FOutputZ[i][0] = FFixZ[i];
             }
 
             // Every output line is traced; inputs shorter than SpreadMax wrap.
@@ -85,9 +85,9 @@ namespace VVVV.Nodes
                     // Every axis reads the previous point of all three axes (i - 1). Passing the
                     // slot's current value as x makes Time Damp feed back whatever that slot held
                     // from the last frame.
-                    FCoordinateX[j][i] = vectorField(FCoordinateX[j][i], FCoordinateX[j][i - 1], FCoordinateY[j][i - 1], FCoordinateZ[j][i - 1], FInnerFrequency[0], FOuterFrequency[0], FFieldStrength[0], FPhases, 0, FTimeDamp[0], FAttraction[0]);
-                    FCoordinateY[j][i] = vectorField(FCoordinateY[j][i], FCoordinateY[j][i - 1], FCoordinateZ[j][i - 1], FCoordinateX[j][i - 1], FInnerFrequency[0], FOuterFrequency[0], FFieldStrength[0], FPhases, 1, FTimeDamp[0], FAttraction[0]);
-                    FCoordinateZ[j][i] = vectorField(FCoordinateZ[j][i], FCoordinateZ[j][i - 1], FCoordinateX[j][i - 1], FCoordinateY[j][i - 1], FInnerFrequency[0], FOuterFrequency[0], FFieldStrength[0], FPhases, 2, FTimeDamp[0], FAttraction[0]);
+                    FOutputX[j][i] = vectorField(FOutputX[j][i], FOutputX[j][i - 1], FOutputY[j][i - 1], FOutputZ[j][i - 1], FInnerFrequency[0], FOuterFrequency[0], FFieldStrength[0], FPhases, 0, FTimeDamp[0], FAttraction[0]);
+                    FOutputY[j][i] = vectorField(FOutputY[j][i], FOutputY[j][i - 1], FOutputZ[j][i - 1], FOutputX[j][i - 1], FInnerFrequency[0], FOuterFrequency[0], FFieldStrength[0], FPhases, 1, FTimeDamp[0], FAttraction[0]);
+                    FOutputZ[j][i] = vectorField(FOutputZ[j][i], FOutputZ[j][i - 1], FOutputX[j][i - 1], FOutputY[j][i - 1], FInnerFrequency[0], FOuterFrequency[0], FFieldStrength[0], FPhases, 2, FTimeDamp[0], FAttraction[0]);
 
                 }
             }
