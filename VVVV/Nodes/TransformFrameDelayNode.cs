@@ -8,12 +8,11 @@ using VVVV.Utils.VMath;
 
 namespace VVVV.Nodes
 {
+  #region PluginInfo
   [PluginInfo(Name = "FrameDelay", 
               Category = "Transform",
               Help = "Basic template with one transform in/out",
               Tags = "matrix")]
-
-  #region PluginInfo
   #endregion PluginInfo
 	public class TransformFrameDelayNode: IPluginEvaluate
 	{
